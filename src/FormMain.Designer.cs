@@ -662,7 +662,7 @@ namespace ChouJiang
 					}
 					catch{}
 					//新一轮抽奖，将AL_HotKeySure引用值值重新赋回设置之前的状态，否则用过一次后将永远不能用
-					if (e.KeyValue==iKey)
+					if ((int)e.KeyCode==iKey)
 					{
 						OleDbCommand cmd=new OleDbCommand("update tab_Prize set IsEnable=1 where PrizeID=?",Conn);
 						cmd.Parameters.AddWithValue("@PrizeID",AL_PrizeID[i]);
@@ -681,7 +681,7 @@ namespace ChouJiang
 					}
 					catch{}
 					//新一轮抽奖，将AL_HotKeySure引用值值重新赋回设置之前的状态，否则用过一次后将永远不能用
-					if (e.KeyValue==iKey)
+					if ((int)e.KeyCode==iKey)
 					{
 						OleDbCommand cmd=new OleDbCommand("update tab_Prize set IsEnable=1 where PrizeID=?",Conn);
 						cmd.Parameters.AddWithValue("@PrizeID",AL_PrizeID[i]);
