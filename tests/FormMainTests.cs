@@ -40,18 +40,21 @@ namespace ChouJiang.Tests
 			form = null;
 		}
 
-		private static object Sql(string sSql)
+		private static object Sql(string sSql, params object[] args)
 		{
 			using (SqliteConnection conn = new SqliteConnection("Data Source=" + sDir + "RunDB.mdb"))
 			{
 				conn.Open();
-				return new SqliteCommand(sSql, conn).ExecuteScalar();
+				SqliteCommand cmd = new SqliteCommand(sSql, conn);
+				foreach (object o in args)
+					cmd.Parameters.AddWithValue(null, o);
+				return cmd.ExecuteScalar();
 			}
 		}
 
 		private static int Prize(int iPrizeID, string sColumn)
 		{
-			return Convert.ToInt32(Sql("select [" + sColumn + "] from tab_Prize where PrizeID=" + iPrizeID));
+			return Convert.ToInt32(Sql("select [" + sColumn + "] from tab_Prize where PrizeID=?", iPrizeID));
 		}
 
 		private void Start(string sSetupSql)
