@@ -356,8 +356,11 @@ namespace ChouJiang
 				LB_Title.Text = ini.ReadValue("Setting", "TB_Title");
 				LB_Remark.Text = ini.ReadValue("Setting", "TB_Remark");
 				LB_Space.Text= ini.ReadValue("Setting", "TB_Space");
-				iStartKey = Convert.ToInt32(ini.ReadValue("Setting", "CB_StartKey"));
-				iStopTimer = Convert.ToInt32(ini.ReadValue("Setting", "iStopTimer"));
+				//缺少或不是数字时用缺省值（空格键、20次），其余设置照常读入
+				if(!int.TryParse(ini.ReadValue("Setting", "CB_StartKey"), out iStartKey))
+					iStartKey = 32;
+				if(!int.TryParse(ini.ReadValue("Setting", "iStopTimer"), out iStopTimer))
+					iStopTimer = 20;
 				sRunSound = ini.ReadValue("Setting", "TB_Sound").ToString().Replace("[AppPath]",sCurrentDir);
 				//调用FormMain_Resize，使中奖等文字居中
 				FormMain_Resize(null,null);
@@ -379,6 +382,8 @@ namespace ChouJiang
 			//连接数据库
 			Conn=OleConn();
 			TestMDB();
+			if(Conn.State!=ConnectionState.Open)
+				return;
 			//读取配置文件
 			LoadIni();
 			//读取奖品信息，并设置bRefresh属性

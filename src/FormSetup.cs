@@ -251,7 +251,8 @@ namespace ChouJiang
 			try 
 			{
 				//开始键为字符码：空格为32，字母为65-90
-				int iStartKey = Convert.ToInt32(ini.ReadValue("Setting", "CB_StartKey"));
+				int iStartKey;
+				int.TryParse(ini.ReadValue("Setting", "CB_StartKey"), out iStartKey);
 				if(iStartKey>=65 && iStartKey<=90)
 					CB_StartKey.SelectedIndex = iStartKey-64;
 				NUD_StopTimer.Value = Convert.ToInt32(ini.ReadValue("Setting", "iStopTimer"));

@@ -22,6 +22,11 @@ namespace System.Data.OleDb
 		{
 			Sqlite.Open();
 		}
+
+		public ConnectionState State
+		{
+			get { return Sqlite.State; }
+		}
 	}
 
 	public class OleDbDataAdapter
