@@ -361,7 +361,7 @@ namespace ChouJiang
 					iStartKey = 32;
 				if(!int.TryParse(ini.ReadValue("Setting", "iStopTimer"), out iStopTimer))
 					iStopTimer = 20;
-				sRunSound = ini.ReadValue("Setting", "TB_Sound").ToString().Replace("[AppPath]",sCurrentDir);
+				sRunSound = ini.ReadValue("Setting", "TB_Sound").Replace("[AppPath]",sCurrentDir);
 				//调用FormMain_Resize，使中奖等文字居中
 				FormMain_Resize(null,null);
 			}
@@ -398,8 +398,7 @@ namespace ChouJiang
 		//连接数据库
 		public static OleDbConnection OleConn() 
 		{
-			OleDbConnection newConn=new OleDbConnection("Provider=Microsoft.Jet.OleDb.4.0;Jet OLEDB:Database Password=;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + "\\RunDB.mdb");
-			return newConn;
+			return new OleDbConnection("Provider=Microsoft.Jet.OleDb.4.0;Jet OLEDB:Database Password=;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + "\\RunDB.mdb");
 		}
 		//测试是否能连接到数据库
 		public void TestMDB() 
@@ -411,7 +410,7 @@ namespace ChouJiang
 			} 
 			catch(Exception e) 
 			{
-				MessageBox.Show("尝试打开数据库时发生错误，程序即将退出\n错误描述:" + e.Message.ToString(), "错误,程序无法运行", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("尝试打开数据库时发生错误，程序即将退出\n错误描述:" + e.Message, "错误,程序无法运行", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				Close();
 				Application.Exit();
 			}
